@@ -1,0 +1,458 @@
+using System;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+using System.IO;
+using EAD_ProjectBsVisit.Models;
+using System.Net.Mail;
+
+using System.Text.RegularExpressions;
+namespace EAD_ProjectBsVisit.Controllers
+{
+    public class AdminHomeController : Controller
+    {
+        // GET: /AdminHome/
+     DataClasses1DataContext dc = new DataClasses1DataContext();
+        public ActionResult Index()
+        {
+            try
+            {
+                if (Session["pagename"].ToString() != "index" && Session["username"].ToString() == "")
+                {
+                    return RedirectToAction("login");
+                }
+            }
+            catch (Exception)
+            {
+                Session["pagename"] = "index";
+                if (Session["username"] == null)
+                {
+                    return RedirectToAction("login");
+                }
+                Session["pagename"] = "index";
+                return RedirectToAction("index");
+            }
+            return View();
+        }
+        public ActionResult Login()
+        {
+            try
+            {
+                if (Session["username"].ToString()!="")
+                 {
+                           string pagename=Session["pagename"].ToString();
+                            return RedirectToAction(pagename);
+                }
+            }
+            catch (Exception)
+            {
+                return View();
+            }
+            return View();
+        }
+        public ActionResult Login_1()
+        {
+           
+            string email = Request["email"];
+            string password = Request["password"];
+           var  check = new EAD_ProjectBsVisit.Models.user();
+           
+            try
+            {
+                check = dc.users.First(t => t.email == email && t.password == password );
+            }
+            catch
+            {
+                return RedirectToAction("login");
+            }
+            if (check.email == email && check.password == password)
+            {
+                Session["username"] = check.username;
+                Session["email"] = check.email;
+                try
+                {
+                    Session["proimage"] = check.pimage;
+                }
+                catch (Exception)
+                {
+
+                    Session["proimage"] = "";
+                }
+                return RedirectToAction("index");
+            }
+
+            return RedirectToAction("login");
+        }
+        public ActionResult signout()
+        {
+            Session.Contents.Abandon();
+            Response.Cache.SetCacheability(HttpCacheability.NoCache);
+            Response.Cache.SetExpires(DateTime.Now);
+            return RedirectToAction("login");
+        }
+        [ValidateInput(false)]
+        public ActionResult sendemail()
+        {
+            string emailto = Request["emailto"];
+            string subject = Request["subject"];
+            string message = Request["message"];
+            message=(Regex.Replace(message, @"<.*?>", string.Empty));
+            try
+            {
+
+                string from_addr = "travel.admin@mail.example";
+                string from_addr_pswd = "travel.admin@mail.example";
+                string to_addr = emailto;
+                string password = "<SMTP_PASSWORD>";
+
+                // Prepare collection of recipients from the user input string (could be separated with a comma)
+                MailAddressCollection col = new MailAddressCollection();
+                foreach (string a in to_addr.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    MailAddress ma = new MailAddress(a, "Custom display name");
+                    col.Add(ma);
+                }
+
+                using (MailMessage message2 = new MailMessage())
+                {
+                    using (SmtpClient client = new SmtpClient("smtp.gmail.com"))
+                    {
+                        message2.Body = message;
+                        message2.Subject = subject;
+                        message2.From = new MailAddress(from_addr);
+                        foreach (MailAddress ma in col)
+                        {
+                            message2.To.Add(ma);
+                        }
+
+                        client.EnableSsl = true;
+                        client.UseDefaultCredentials = false;
+                        client.Port = 587;
+                        client.Credentials = new System.Net.NetworkCredential(from_addr_pswd, password);
+
+                        client.EnableSsl = true;
+                        client.DeliveryMethod = SmtpDeliveryMethod.Network;
+
+                        client.Send(message2);
+                    }
+                }
+
+            }
+            catch ( Exception e)
+            {
+                
+                ViewBag.message = e.Message.ToString();
+            }
+            return RedirectToAction("index");
+        }
+        public ActionResult addpackage(HttpPostedFileBase file)
+        {
+            if (file != null)
+            {
+                string fileName = Path.GetFileName(file.FileName);
+                string path = Path.Combine(Server.MapPath("~/Images"), fileName);
+                file.SaveAs(path);
+                var pkg=new addpkg();
+                pkg.title=Request["title"];
+                pkg.description=Request["Description"];
+                pkg.price=Request["price"];
+                pkg.type=Request["type"];
+                pkg.image="~/images/" + fileName;
+                pkg.pkg=Request["pkg"];
+                dc.addpkgs.InsertOnSubmit(pkg);
+                dc.SubmitChanges();
+                return RedirectToAction("hajj_umrah_package");
+            }
+            else
+            {
+                ViewBag.Message = "Image not uploaded!";
+            }
+            return RedirectToAction("hajj_umrah_package");
+        }
+        public ActionResult hajj()
+        {
+            Session["pagename"] = "hajj";
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("login");
+            }
+            
+           
+           
+             return View(dc.hajjforms.ToList());
+        }
+        public ActionResult hajj_umrah_package()
+        {
+            Session["pagename"] = "hajj_umrah_package";
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("login");
+            }
+
+            return View();
+        }
+        public ActionResult addTrip()
+        {
+            Session["pagename"] = "addTrip";
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("login");
+            }
+            return View();
+        }
+        public ActionResult addtrippkg(HttpPostedFileBase file)
+        {
+            if (file != null)
+            {
+                string fileName = Path.GetFileName(file.FileName);
+                string path = Path.Combine(Server.MapPath("~/Images"), fileName);
+                file.SaveAs(path);
+                var pkg = new addtrippackage();
+                pkg.title = Request["title"];
+                pkg.description = Request["description"];
+                pkg.price = Request["price"];
+                pkg.triptype = Request["triptype"];
+                pkg.imagep = "~/images/" + fileName;
+                pkg.attraction = int.Parse(Request["attractions"]);
+                pkg.days = int.Parse(Request["days"]);
+                pkg.nights = int.Parse(Request["nights"]);
+                pkg.distance = Request["distance"];
+
+                pkg.services = Request["service"];
+
+                dc.addtrippackages.InsertOnSubmit(pkg);
+                dc.SubmitChanges();
+                return RedirectToAction("addTrip");
+            }
+            else
+            {
+                ViewBag.Message = "Image not uploaded!";
+            }
+            return RedirectToAction("addTrip");
+        }
+        public ActionResult mailbox()
+        {
+            Session["pagename"] = "mailbox";
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("login");
+            }
+            return View();
+        }
+        public ActionResult compose()
+        {
+            Session["pagename"] = "compose";
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("login");
+            }
+            return View();
+        }
+        public ActionResult readmail()
+        {
+            Session["pagename"] = "readmail";
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("login");
+            }
+            return View();
+        }
+        public ActionResult flight()
+        {
+            Session["pagename"] = "flight";
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("login");
+            }
+            return View(dc.flights.ToList());
+        }
+          public ActionResult Register()
+        {
+            Session["pagename"] = "register";
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("login");
+            }
+            return View();
+        }
+        public ActionResult reg(HttpPostedFileBase file)
+        {
+            if (file != null)
+            {
+                string fileName = Path.GetFileName(file.FileName);
+                string path = Path.Combine(Server.MapPath("~/Images"), fileName);
+                file.SaveAs(path);
+                var tolet = dc.users.ToList();
+                string name = Request["name"];
+                string email = Request["email"];
+                string password = Request["password"];
+                string image="~/images/" + fileName;
+                foreach (var t in tolet)
+                {
+                    if (t.email == email || t.username == name)
+                    {
+                        return RedirectToAction("register");
+                    }
+                }
+                var user = new user();
+                user.username = name;
+                user.email= email;
+                user.password=password;
+                user.pimage = image;
+                dc.users.InsertOnSubmit(user);
+                dc.SubmitChanges();
+                return RedirectToAction("register");
+            }
+
+            return RedirectToAction("register");
+        }
+        public ActionResult feedback()
+        {
+            Session["pagename"] = "feedback";
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("login");
+            }
+              return View(dc.feedbacks.ToList());
+        }
+
+        public ActionResult remove(int id)
+        {
+            var p = dc.feedbacks.First(a => a.Id == id);
+            dc.feedbacks.DeleteOnSubmit(p);
+            dc.SubmitChanges();
+            return RedirectToAction("feedback");
+        }
+         public ActionResult remove2(int id)
+        {
+            var p = dc.hajjforms.First(a => a.Id == id);
+            dc.hajjforms.DeleteOnSubmit(p);
+            dc.SubmitChanges();
+            return RedirectToAction("hajj");
+        }
+         public ActionResult remove3(int id)
+        {
+            var p = dc.flights.First(a => a.Id == id);
+            dc.flights.DeleteOnSubmit(p);
+            dc.SubmitChanges();
+            return RedirectToAction("flight");
+        }
+
+         public ActionResult detail(int id)
+         {
+             Session["pagename"] = "detail";
+             if (Session["username"] == null)
+             {
+                 return RedirectToAction("login");
+             }
+             return View(dc.hajjforms.First(a => a.Id == id));
+             
+         }
+          public ActionResult tripform()
+        {
+            Session["pagename"] = "tripform";
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("login");
+            }
+              return View(dc.Tables.ToList());
+        }
+        public ActionResult remove4(int id)
+        {
+            var p = dc.Tables.First(a => a.Id == id);
+            dc.Tables.DeleteOnSubmit(p);
+            dc.SubmitChanges();
+            return RedirectToAction("flight");
+        }
+
+        public ActionResult tripdetail(int id)
+        {
+            Session["pagename"] = "tripdetail";
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("login");
+            }
+            return View(dc.addtrippackages.First(a => a.Id == id));
+
+        }
+        public ActionResult profile()
+        {
+            return View();
+        }
+        public ActionResult editp1()
+        {
+            var tolet = new user();
+            tolet.pimage = Session["ppimage"].ToString();
+            tolet.password = Session["nppassword"].ToString();
+            tolet.email = Session["email"].ToString();
+            tolet.username = Session["username"].ToString();
+            dc.users.InsertOnSubmit(tolet);
+            dc.SubmitChanges();
+            return RedirectToAction("login");
+        }
+        public ActionResult editp2()
+        {
+            var tolet = new user();
+            tolet.pimage = Session["ppimage"].ToString();
+            tolet.password =Session["nppassword"].ToString();
+            tolet.email = Session["email"].ToString();
+            tolet.username = Session["username"].ToString();
+            dc.users.InsertOnSubmit(tolet);
+            dc.SubmitChanges();
+            return RedirectToAction("login");
+        }
+        public ActionResult profileupd(HttpPostedFileBase file)
+        {
+            if (file != null)
+            {
+                string fileName = Path.GetFileName(file.FileName);
+                string path = Path.Combine(Server.MapPath("~/Images"), fileName);
+                file.SaveAs(path);
+                var tolet = dc.users.ToList();
+                string po = Request["passo"];
+                string pasn = Request["paasn"];
+                string ppimage = "~/images/" + fileName;
+                Session["nppassword"] = pasn;
+                Session["ppimage"] = ppimage;
+                foreach (var t in tolet)
+                {
+                    if (t.username == Session["username"].ToString() && t.password == po && ppimage==null)
+                    {
+                        Session["ppimage"] = t.pimage;
+                        dc.users.DeleteOnSubmit(t);
+                        dc.SubmitChanges();
+                        return RedirectToAction("editp1");
+                    }
+                    if (t.username == Session["username"].ToString() && t.pimage != ppimage && po==null)
+                    {
+                        Session["pppassword"] = t.password;
+                        dc.users.DeleteOnSubmit(t);
+                        dc.SubmitChanges();
+                        return RedirectToAction("editp2");
+                    }
+                }
+            }
+            return RedirectToAction("index");
+        }
+
+        public ActionResult alltrips()
+        {
+            Session["pagename"] = "alltrips";
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("login");
+            }
+            return View(dc.addtrippackages.ToList());
+        }
+
+        public ActionResult remove5(int id)
+        {
+            var p = dc.addtrippackages.First(a => a.Id == id);
+            dc.addtrippackages.DeleteOnSubmit(p);
+            dc.SubmitChanges();
+            return RedirectToAction("alltrips");
+        }
+
+
+    }
+}
