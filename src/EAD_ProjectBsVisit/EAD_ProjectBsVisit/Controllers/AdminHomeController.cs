@@ -115,7 +115,7 @@ namespace EAD_ProjectBsVisit.Controllers
 
                 using (MailMessage message2 = new MailMessage())
                 {
-                    using (SmtpClient client = new SmtpClient("smtp.gmail.com"))
+                    using (SmtpClient client = new SmtpClient())
                     {
                         message2.Body = message;
                         message2.Subject = subject;
