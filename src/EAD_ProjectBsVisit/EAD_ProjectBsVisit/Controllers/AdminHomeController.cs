@@ -157,7 +157,7 @@ namespace EAD_ProjectBsVisit.Controllers
                 pkg.description=Request["Description"];
                 pkg.price=Request["price"];
                 pkg.type=Request["type"];
-                pkg.image="~/images/" + fileName;
+                pkg.image="~/Images/" + fileName;
                 pkg.pkg=Request["pkg"];
                 dc.addpkgs.InsertOnSubmit(pkg);
                 dc.SubmitChanges();
@@ -212,7 +212,7 @@ namespace EAD_ProjectBsVisit.Controllers
                 pkg.description = Request["description"];
                 pkg.price = Request["price"];
                 pkg.triptype = Request["triptype"];
-                pkg.imagep = "~/images/" + fileName;
+                pkg.imagep = "~/Images/" + fileName;
                 pkg.attraction = int.Parse(Request["attractions"]);
                 pkg.days = int.Parse(Request["days"]);
                 pkg.nights = int.Parse(Request["nights"]);
@@ -286,7 +286,7 @@ namespace EAD_ProjectBsVisit.Controllers
                 string name = Request["name"];
                 string email = Request["email"];
                 string password = Request["password"];
-                string image="~/images/" + fileName;
+                string image="~/Images/" + fileName;
                 foreach (var t in tolet)
                 {
                     if (t.email == email || t.username == name)
@@ -411,7 +411,7 @@ namespace EAD_ProjectBsVisit.Controllers
                 var tolet = dc.users.ToList();
                 string po = Request["passo"];
                 string pasn = Request["paasn"];
-                string ppimage = "~/images/" + fileName;
+                string ppimage = "~/Images/" + fileName;
                 Session["nppassword"] = pasn;
                 Session["ppimage"] = ppimage;
                 foreach (var t in tolet)
