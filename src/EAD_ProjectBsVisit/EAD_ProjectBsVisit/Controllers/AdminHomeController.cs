@@ -394,7 +394,7 @@ namespace EAD_ProjectBsVisit.Controllers
         {
             var tolet = new user();
             tolet.pimage = Session["ppimage"].ToString();
-            tolet.password =Session["nppassword"].ToString();
+            tolet.password =Session["pppassword"].ToString();
             tolet.email = Session["email"].ToString();
             tolet.username = Session["username"].ToString();
             dc.users.InsertOnSubmit(tolet);
@@ -408,10 +408,11 @@ namespace EAD_ProjectBsVisit.Controllers
                 string fileName = Path.GetFileName(file.FileName);
                 string path = Path.Combine(Server.MapPath("~/Images"), fileName);
                 file.SaveAs(path);
+            }
                 var tolet = dc.users.ToList();
                 string po = Request["passo"];
                 string pasn = Request["paasn"];
-                string ppimage = "~/Images/" + fileName;
+                string ppimage = file == null ? null : "~/Images/" + Path.GetFileName(file.FileName);
                 Session["nppassword"] = pasn;
                 Session["ppimage"] = ppimage;
                 foreach (var t in tolet)
@@ -431,7 +432,6 @@ namespace EAD_ProjectBsVisit.Controllers
                         return RedirectToAction("editp2");
                     }
                 }
-            }
             return RedirectToAction("index");
         }
 
