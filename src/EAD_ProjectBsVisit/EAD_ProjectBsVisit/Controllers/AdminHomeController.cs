@@ -17,7 +17,7 @@ namespace EAD_ProjectBsVisit.Controllers
         {
             try
             {
-                if (Session["pagename"].ToString() != "index" && Session["username"].ToString() == "")
+                if (Session["username"] == null || Session["pagename"].ToString() != "index" && Session["username"].ToString() == "")
                 {
                     return RedirectToAction("login");
                 }
@@ -93,6 +93,10 @@ namespace EAD_ProjectBsVisit.Controllers
         [ValidateInput(false)]
         public ActionResult sendemail()
         {
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("login");
+            }
             string emailto = Request["emailto"];
             string subject = Request["subject"];
             string message = Request["message"];
@@ -142,14 +146,25 @@ namespace EAD_ProjectBsVisit.Controllers
             {
                 
                 ViewBag.message = e.Message.ToString();
+                return View("compose");
             }
             return RedirectToAction("index");
         }
+        // A new name in ~/Images for an uploaded picture, so that an upload neither replaces another file nor is run by the server; null when no picture is posted.
+        static string imageName(HttpPostedFileBase file)
+        {
+            string ext = file == null ? null : Path.GetExtension(file.FileName).ToLowerInvariant();
+            return new[] { ".png", ".jpg", ".jpeg", ".gif", ".bmp", ".webp" }.Contains(ext) ? Guid.NewGuid().ToString("N") + ext : null;
+        }
         public ActionResult addpackage(HttpPostedFileBase file)
         {
-            if (file != null)
+            if (Session["username"] == null)
             {
-                string fileName = Path.GetFileName(file.FileName);
+                return RedirectToAction("login");
+            }
+            string fileName = imageName(file);
+            if (fileName != null)
+            {
                 string path = Path.Combine(Server.MapPath("~/Images"), fileName);
                 file.SaveAs(path);
                 var pkg=new addpkg();
@@ -167,7 +182,7 @@ namespace EAD_ProjectBsVisit.Controllers
             {
                 ViewBag.Message = "Image not uploaded!";
             }
-            return RedirectToAction("hajj_umrah_package");
+            return View("hajj_umrah_package");
         }
         public ActionResult hajj()
         {
@@ -202,9 +217,13 @@ namespace EAD_ProjectBsVisit.Controllers
         }
         public ActionResult addtrippkg(HttpPostedFileBase file)
         {
-            if (file != null)
+            if (Session["username"] == null)
             {
-                string fileName = Path.GetFileName(file.FileName);
+                return RedirectToAction("login");
+            }
+            string fileName = imageName(file);
+            if (fileName != null)
+            {
                 string path = Path.Combine(Server.MapPath("~/Images"), fileName);
                 file.SaveAs(path);
                 var pkg = new addtrippackage();
@@ -228,7 +247,7 @@ namespace EAD_ProjectBsVisit.Controllers
             {
                 ViewBag.Message = "Image not uploaded!";
             }
-            return RedirectToAction("addTrip");
+            return View("addTrip");
         }
         public ActionResult mailbox()
         {
@@ -277,9 +296,13 @@ namespace EAD_ProjectBsVisit.Controllers
         }
         public ActionResult reg(HttpPostedFileBase file)
         {
-            if (file != null)
+            if (Session["username"] == null)
             {
-                string fileName = Path.GetFileName(file.FileName);
+                return RedirectToAction("login");
+            }
+            string fileName = imageName(file);
+            if (fileName != null)
+            {
                 string path = Path.Combine(Server.MapPath("~/Images"), fileName);
                 file.SaveAs(path);
                 var tolet = dc.users.ToList();
@@ -318,6 +341,10 @@ namespace EAD_ProjectBsVisit.Controllers
 
         public ActionResult remove(int id)
         {
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("login");
+            }
             var p = dc.feedbacks.First(a => a.Id == id);
             dc.feedbacks.DeleteOnSubmit(p);
             dc.SubmitChanges();
@@ -325,6 +352,10 @@ namespace EAD_ProjectBsVisit.Controllers
         }
          public ActionResult remove2(int id)
         {
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("login");
+            }
             var p = dc.hajjforms.First(a => a.Id == id);
             dc.hajjforms.DeleteOnSubmit(p);
             dc.SubmitChanges();
@@ -332,6 +363,10 @@ namespace EAD_ProjectBsVisit.Controllers
         }
          public ActionResult remove3(int id)
         {
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("login");
+            }
             var p = dc.flights.First(a => a.Id == id);
             dc.flights.DeleteOnSubmit(p);
             dc.SubmitChanges();
@@ -359,6 +394,10 @@ namespace EAD_ProjectBsVisit.Controllers
         }
         public ActionResult remove4(int id)
         {
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("login");
+            }
             var p = dc.Tables.First(a => a.Id == id);
             dc.Tables.DeleteOnSubmit(p);
             dc.SubmitChanges();
@@ -386,6 +425,7 @@ namespace EAD_ProjectBsVisit.Controllers
             tolet.password = Session["nppassword"].ToString();
             tolet.email = Session["email"].ToString();
             tolet.username = Session["username"].ToString();
+            dc.users.DeleteOnSubmit(dc.users.First(t => t.username == tolet.username));
             dc.users.InsertOnSubmit(tolet);
             dc.SubmitChanges();
             return RedirectToAction("login");
@@ -397,22 +437,27 @@ namespace EAD_ProjectBsVisit.Controllers
             tolet.password =Session["pppassword"].ToString();
             tolet.email = Session["email"].ToString();
             tolet.username = Session["username"].ToString();
+            dc.users.DeleteOnSubmit(dc.users.First(t => t.username == tolet.username));
             dc.users.InsertOnSubmit(tolet);
             dc.SubmitChanges();
             return RedirectToAction("login");
         }
         public ActionResult profileupd(HttpPostedFileBase file)
         {
-            if (file != null)
+            if (Session["username"] == null)
             {
-                string fileName = Path.GetFileName(file.FileName);
+                return RedirectToAction("login");
+            }
+            string fileName = imageName(file);
+            if (fileName != null)
+            {
                 string path = Path.Combine(Server.MapPath("~/Images"), fileName);
                 file.SaveAs(path);
             }
                 var tolet = dc.users.ToList();
                 string po = Request["passo"];
                 string pasn = Request["paasn"];
-                string ppimage = file == null ? null : "~/Images/" + Path.GetFileName(file.FileName);
+                string ppimage = fileName == null ? null : "~/Images/" + fileName;
                 Session["nppassword"] = pasn;
                 Session["ppimage"] = ppimage;
                 foreach (var t in tolet)
@@ -420,15 +465,11 @@ namespace EAD_ProjectBsVisit.Controllers
                     if (t.username == Session["username"].ToString() && t.password == po && ppimage==null)
                     {
                         Session["ppimage"] = t.pimage;
-                        dc.users.DeleteOnSubmit(t);
-                        dc.SubmitChanges();
                         return RedirectToAction("editp1");
                     }
-                    if (t.username == Session["username"].ToString() && t.pimage != ppimage && po==null)
+                    if (t.username == Session["username"].ToString() && ppimage != null && t.pimage != ppimage && po==null)
                     {
                         Session["pppassword"] = t.password;
-                        dc.users.DeleteOnSubmit(t);
-                        dc.SubmitChanges();
                         return RedirectToAction("editp2");
                     }
                 }
@@ -447,6 +488,10 @@ namespace EAD_ProjectBsVisit.Controllers
 
         public ActionResult remove5(int id)
         {
+            if (Session["username"] == null)
+            {
+                return RedirectToAction("login");
+            }
             var p = dc.addtrippackages.First(a => a.Id == id);
             dc.addtrippackages.DeleteOnSubmit(p);
             dc.SubmitChanges();
