@@ -100,44 +100,42 @@ namespace EAD_ProjectBsVisit.Controllers
             string emailto = Request["emailto"];
             string subject = Request["subject"];
             string message = Request["message"];
-            message=(Regex.Replace(message, @"<.*?>", string.Empty));
+            message = Regex.Replace(message, @"<.*?>", string.Empty);
             try
             {
 
                 string from_addr = "travel.admin@mail.example";
-                string from_addr_pswd = "travel.admin@mail.example";
-                string to_addr = emailto;
+                string from_addr_user = "travel.admin@mail.example";
                 string password = "<SMTP_PASSWORD>";
 
                 // Prepare collection of recipients from the user input string (could be separated with a comma)
                 MailAddressCollection col = new MailAddressCollection();
-                foreach (string a in to_addr.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries))
+                foreach (string a in emailto.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     MailAddress ma = new MailAddress(a, "Custom display name");
                     col.Add(ma);
                 }
 
-                using (MailMessage message2 = new MailMessage())
+                using (MailMessage mail = new MailMessage())
                 {
                     using (SmtpClient client = new SmtpClient())
                     {
-                        message2.Body = message;
-                        message2.Subject = subject;
-                        message2.From = new MailAddress(from_addr);
+                        mail.Body = message;
+                        mail.Subject = subject;
+                        mail.From = new MailAddress(from_addr);
                         foreach (MailAddress ma in col)
                         {
-                            message2.To.Add(ma);
+                            mail.To.Add(ma);
                         }
 
                         client.EnableSsl = true;
                         client.UseDefaultCredentials = false;
                         client.Port = 587;
-                        client.Credentials = new System.Net.NetworkCredential(from_addr_pswd, password);
+                        client.Credentials = new System.Net.NetworkCredential(from_addr_user, password);
 
-                        client.EnableSsl = true;
                         client.DeliveryMethod = SmtpDeliveryMethod.Network;
 
-                        client.Send(message2);
+                        client.Send(mail);
                     }
                 }
 
@@ -145,7 +143,7 @@ namespace EAD_ProjectBsVisit.Controllers
             catch ( Exception e)
             {
                 
-                ViewBag.message = e.Message.ToString();
+                ViewBag.message = e.Message;
                 return View("compose");
             }
             return RedirectToAction("index");
