@@ -55,7 +55,7 @@ namespace EAD_ProjectBsVisit.Controllers
            
             string email = Request["email"];
             string password = Request["password"];
-           var  check = new EAD_ProjectBsVisit.Models.user();
+           user check;
            
             try
             {
