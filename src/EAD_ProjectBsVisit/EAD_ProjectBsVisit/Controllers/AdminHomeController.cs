@@ -303,12 +303,12 @@ namespace EAD_ProjectBsVisit.Controllers
             {
                 string path = Path.Combine(Server.MapPath("~/Images"), fileName);
                 file.SaveAs(path);
-                var tolet = dc.users.ToList();
+                var users = dc.users.ToList();
                 string name = Request["name"];
                 string email = Request["email"];
                 string password = Request["password"];
                 string image="~/Images/" + fileName;
-                foreach (var t in tolet)
+                foreach (var t in users)
                 {
                     if (t.email == email || t.username == name)
                     {
@@ -418,25 +418,25 @@ namespace EAD_ProjectBsVisit.Controllers
         }
         public ActionResult editp1()
         {
-            var tolet = new user();
-            tolet.pimage = Session["ppimage"].ToString();
-            tolet.password = Session["nppassword"].ToString();
-            tolet.email = Session["email"].ToString();
-            tolet.username = Session["username"].ToString();
-            dc.users.DeleteOnSubmit(dc.users.First(t => t.username == tolet.username));
-            dc.users.InsertOnSubmit(tolet);
+            var updated = new user();
+            updated.pimage = Session["ppimage"].ToString();
+            updated.password = Session["nppassword"].ToString();
+            updated.email = Session["email"].ToString();
+            updated.username = Session["username"].ToString();
+            dc.users.DeleteOnSubmit(dc.users.First(t => t.username == updated.username));
+            dc.users.InsertOnSubmit(updated);
             dc.SubmitChanges();
             return RedirectToAction("login");
         }
         public ActionResult editp2()
         {
-            var tolet = new user();
-            tolet.pimage = Session["ppimage"].ToString();
-            tolet.password =Session["pppassword"].ToString();
-            tolet.email = Session["email"].ToString();
-            tolet.username = Session["username"].ToString();
-            dc.users.DeleteOnSubmit(dc.users.First(t => t.username == tolet.username));
-            dc.users.InsertOnSubmit(tolet);
+            var updated = new user();
+            updated.pimage = Session["ppimage"].ToString();
+            updated.password =Session["pppassword"].ToString();
+            updated.email = Session["email"].ToString();
+            updated.username = Session["username"].ToString();
+            dc.users.DeleteOnSubmit(dc.users.First(t => t.username == updated.username));
+            dc.users.InsertOnSubmit(updated);
             dc.SubmitChanges();
             return RedirectToAction("login");
         }
@@ -452,20 +452,20 @@ namespace EAD_ProjectBsVisit.Controllers
                 string path = Path.Combine(Server.MapPath("~/Images"), fileName);
                 file.SaveAs(path);
             }
-                var tolet = dc.users.ToList();
-                string po = Request["passo"];
-                string pasn = Request["paasn"];
+                var users = dc.users.ToList();
+                string oldpassword = Request["passo"];
+                string newpassword = Request["paasn"];
                 string ppimage = fileName == null ? null : "~/Images/" + fileName;
-                Session["nppassword"] = pasn;
+                Session["nppassword"] = newpassword;
                 Session["ppimage"] = ppimage;
-                foreach (var t in tolet)
+                foreach (var t in users)
                 {
-                    if (t.username == Session["username"].ToString() && t.password == po && ppimage==null)
+                    if (t.username == Session["username"].ToString() && t.password == oldpassword && ppimage==null)
                     {
                         Session["ppimage"] = t.pimage;
                         return RedirectToAction("editp1");
                     }
-                    if (t.username == Session["username"].ToString() && ppimage != null && t.pimage != ppimage && po==null)
+                    if (t.username == Session["username"].ToString() && ppimage != null && t.pimage != ppimage && oldpassword==null)
                     {
                         Session["pppassword"] = t.password;
                         return RedirectToAction("editp2");
