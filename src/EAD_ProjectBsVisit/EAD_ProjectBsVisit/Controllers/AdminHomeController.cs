@@ -29,7 +29,6 @@ namespace EAD_ProjectBsVisit.Controllers
                 {
                     return RedirectToAction("login");
                 }
-                Session["pagename"] = "index";
                 return RedirectToAction("index");
             }
             return View();
